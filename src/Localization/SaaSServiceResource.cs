@@ -1,0 +1,5 @@
+namespace Pelmenia.Dash.SaaSService.Localization;
+
+public class SaaSServiceResource
+{
+}

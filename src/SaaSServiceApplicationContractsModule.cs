@@ -1,0 +1,7 @@
+using Volo.Abp.Modularity;
+
+namespace Pelmenia.Dash.SaaSService;
+
+public class SaaSServiceApplicationContractsModule : AbpModule
+{
+}

@@ -1,0 +1,6 @@
+namespace Pelmenia.Dash.SaaSService.Samples;
+
+public class SampleDto
+{
+    public int Value { get; set; }
+}
