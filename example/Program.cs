@@ -8,9 +8,10 @@ using Volo.Abp.TenantManagement;
 
 using var application = await AbpApplicationFactory.CreateAsync<SaaSServiceApplicationModule>();
 await application.InitializeAsync();
+var tenants = application.ServiceProvider.GetRequiredService<ITenantAppService>();
 foreach (var name in args)
 {
-    var tenant = await application.ServiceProvider.GetRequiredService<ITenantAppService>().CreateAsync(new TenantCreateDto { Name = name });
+    var tenant = await tenants.CreateAsync(new TenantCreateDto { Name = name });
     Console.WriteLine($"{tenant.Id} {tenant.Name}");
 }
 
